@@ -70,6 +70,12 @@ namespace Mp3Cutter.Annotations
     [AttributeUsage(AttributeTargets.Method, Inherited = true)]
     public sealed class PureAttribute : Attribute { }
 
+    /// <summary>
+    /// Marks an element whose value is never null.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
+    public sealed class NotNullAttribute : Attribute { }
+
     [AttributeUsage(AttributeTargets.Parameter)]
     public sealed class AspMvcMasterAttribute : Attribute
     {}

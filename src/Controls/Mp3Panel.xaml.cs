@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using WPFSoundVisualizationLib;
-using NAudio.Extras;
 using NAudio.Wave;
 using System.Timers;
 using System.Windows.Forms;

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
 using WPFSoundVisualizationLib;
-using NAudio.Extras;
 using NAudio.Wave;
 using System.Timers;
 using System.Windows.Forms;

@@ -1661,7 +1661,6 @@ namespace Mp3Cutter.Handlers
 
         private static readonly NAudioEngine SoundEngine = NAudioEngine.Instance;
         private static readonly Random RandomGen = new Random();
-        private static LoadWindow loader = new LoadWindow();
 
         private static string adjustedFile;
 

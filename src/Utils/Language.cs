@@ -1025,7 +1025,7 @@ namespace Mp3Cutter.Utils
                 // GetValue throws, or the cast fails; every such case ends in string.Empty. A new
                 // language needs matching BuyLink_, WebsiteLink_, WebSiteCompany_ and ManualName_
                 // settings.
-                return (string)typeof(Settings).GetProperty("BuyLink_" + GetLanguageShortLettersLowercase()).GetValue(Mp3Cutter.C.S, null);
+                return (string)typeof(Settings).GetProperty("BuyLink_" + GetLanguageShortLettersLowercase()).GetValue(C.S, null);
             }
             catch (Exception) 
             {
@@ -1039,7 +1039,7 @@ namespace Mp3Cutter.Utils
             {
                 // The same lookup with the "WebsiteLink_" prefix, so "en" reads WebsiteLink_en. A
                 // missing setting gives string.Empty.
-                return (string)typeof(Settings).GetProperty("WebsiteLink_" + GetLanguageShortLettersLowercase()).GetValue(Mp3Cutter.C.S, null);
+                return (string)typeof(Settings).GetProperty("WebsiteLink_" + GetLanguageShortLettersLowercase()).GetValue(C.S, null);
             }
             catch (Exception)
             {
@@ -1053,7 +1053,7 @@ namespace Mp3Cutter.Utils
             {
                 // The same lookup with the "WebSiteCompany_" prefix, which differs in case from
                 // "WebsiteLink_". Property lookup by name is case-sensitive.
-                return (string)typeof(Settings).GetProperty("WebSiteCompany_" + GetLanguageShortLettersLowercase()).GetValue(Mp3Cutter.C.S, null);
+                return (string)typeof(Settings).GetProperty("WebSiteCompany_" + GetLanguageShortLettersLowercase()).GetValue(C.S, null);
             }
             catch (Exception)
             {
@@ -1068,7 +1068,7 @@ namespace Mp3Cutter.Utils
                 string att = "ManualName_" + GetLanguageShortLettersLowercase();
                 // A setting that exists but holds null returns null, not string.Empty. HasManual
                 // treats both as no manual.
-                var attValue = (string)typeof(Settings).GetProperty(att).GetValue(Mp3Cutter.C.S, null);
+                var attValue = (string)typeof(Settings).GetProperty(att).GetValue(C.S, null);
                 return attValue;
             }
             catch (Exception)

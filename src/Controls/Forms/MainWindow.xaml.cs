@@ -129,7 +129,7 @@ namespace Mp3Cutter.Controls.Forms {
         }
 
         private void m_settingsLink_MouseDown(object sender, MouseButtonEventArgs e) {
-            SettingsView sv = new SettingsView();
+            SettingsWindow sv = new SettingsWindow();
             sv.Show();
         }
 
