@@ -58,9 +58,12 @@ namespace Mp3Cutter.Utils
             get { return Properties.Settings.Default; }
         }
 
+        /// <summary>
+        /// The program's title, shown before the year and version in the settings window.
+        /// </summary>
         public static string VersionInfo
         {
-            get { return G.S.AppVersion; }
+            get { return G.S.ApplicationTitle; }
         }
 
         public static string ProgramDefaultDirectory { get; set; }

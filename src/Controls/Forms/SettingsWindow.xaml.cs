@@ -79,6 +79,7 @@ namespace Mp3Cutter.Controls.Forms
             languageList.SelectedItem = AbSettings.G.Language;
             // The binding source comes from the "static_C" resource, not from this window.
             DataContext = this.FindResource("static_C");
+            FlushTempFolderBox.IsChecked = G.Sk.GetValue("FlushTempFolder", false);
 
             // if output folder is not could not be found
             try
@@ -281,7 +282,7 @@ namespace Mp3Cutter.Controls.Forms
         {
             try
             {
-                G.Sk.SetEntry("FlushTempFolder", true);
+                G.Sk.SetEntry("FlushTempFolder", ((System.Windows.Controls.CheckBox)sender).IsChecked == true);
             }
             catch (Exception ex)
             {
