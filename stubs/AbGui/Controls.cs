@@ -47,7 +47,7 @@ namespace AbGui
     {
         public void ShowFormWithoutAnim(UserControl form)
         {
-            Content = form;
+            ShowForm(form);
         }
     }
 }

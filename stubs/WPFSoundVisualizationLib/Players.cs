@@ -5,9 +5,8 @@ using System.ComponentModel;
 
 namespace WPFSoundVisualizationLib
 {
-    public interface ISpectrumPlayer : INotifyPropertyChanged
+    public interface ISpectrumPlayer
     {
-        bool IsPlaying { get; }
     }
 
     public interface IWaveformPlayer : INotifyPropertyChanged

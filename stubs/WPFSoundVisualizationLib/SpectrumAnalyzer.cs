@@ -1,8 +1,6 @@
-// Stands in for WPFSoundVisualizationLib's SpectrumAnalyzer: no spectrum, only a flat bar while the player plays.
-using System;
-using System.ComponentModel;
+// Stands in for WPFSoundVisualizationLib's SpectrumAnalyzer: a plain stand-in renderer that keeps the player
+// it is given and draws no spectrum.
 using System.Windows;
-using System.Windows.Media;
 
 namespace WPFSoundVisualizationLib
 {
@@ -12,22 +10,7 @@ namespace WPFSoundVisualizationLib
 
         public void RegisterSoundPlayer(ISpectrumPlayer soundPlayer)
         {
-            if (player != null) player.PropertyChanged -= Player_PropertyChanged;
             player = soundPlayer;
-            player.PropertyChanged += Player_PropertyChanged;
-            InvalidateVisual();
-        }
-
-        // The player may report from another thread.
-        private void Player_PropertyChanged(object sender, PropertyChangedEventArgs e)
-        {
-            Dispatcher.BeginInvoke(new Action(InvalidateVisual));
-        }
-
-        protected override void OnRender(DrawingContext dc)
-        {
-            if (player != null && player.IsPlaying)
-                dc.DrawRectangle(Brushes.SteelBlue, null, new Rect(0, Math.Max(0, ActualHeight - 3), ActualWidth, Math.Min(3, ActualHeight)));
         }
     }
 }
