@@ -100,16 +100,18 @@ namespace Mp3Cutter
 
         /// <summary>
         /// Closes the open file and opens this one, ready to play from its start with an empty
-        /// selection. A file that can't be read leaves nothing open (ActiveStream null).
+        /// selection, at the volume of the stream it replaces (full volume when none was open).
+        /// A file that can't be read leaves nothing open (ActiveStream null).
         /// </summary>
         public void OpenFile(string path)
         {
+            float volume = inputStream == null ? 1f : inputStream.Volume;
             Dispose();
             try
             {
                 FileTag = TagLib.File.Create(path);
                 ActiveStream = new Mp3FileReader(path);
-                inputStream = new WaveChannel32(ActiveStream);
+                inputStream = new WaveChannel32(ActiveStream) { Volume = volume };
                 ChannelLength = inputStream.TotalTime.TotalSeconds;
                 _waveOutDevice = new WaveOut { DesiredLatency = 100 };
                 _waveOutDevice.Init(inputStream);

@@ -1068,7 +1068,7 @@ namespace Mp3Cutter.Handlers
 
                     Mp3PanelViewModel viewModel = new Mp3PanelViewModel(filepath);
 
-                    var panelView = new Mp3Panel1(filepath) { DataContext = viewModel };
+                    var panelView = new Mp3Panel1(filepath);
 
                     // The panel is added to the grid at Background priority, so it appears after
                     // pending higher-priority UI work.
@@ -1078,7 +1078,7 @@ namespace Mp3Cutter.Handlers
                             MainView1.AddButton.Visibility = Visibility.Collapsed;
                             MainView1.MergeButton.Visibility = Visibility.Collapsed;
                             MainView1.Mp3Grid.Children.Add(panelView);
-                       
+                            panelView.DataContext = viewModel;
                         }));
 
                     if (MainWindow1.PlaceHolderImage.IsVisible)
@@ -1107,9 +1107,11 @@ namespace Mp3Cutter.Handlers
 
                     // Index 0 of CreatedFilePaths is the loaded file. Every edit appends a new
                     // path and raises ListIndex, which the undo state relies on.
+                    C.CreatedFilePaths.Clear();
                     C.CreatedFilePaths.Add(filepath);
 
                     C.ListIndex = 0;
+                    C.UndoButtonEnabled = false;
 
                     G.log(filepath + " was succesfully added to the mp3 stackpanel! at: " + DateTime.Now);
 
@@ -1119,6 +1121,11 @@ namespace Mp3Cutter.Handlers
                     G.log("Could not add mp3 file to program view!" + e);
                     
                 }
+            }
+            else
+            {
+                C.IsWorking = false;
+                MainView1.OverlayGrid.Visibility = Visibility.Collapsed;
             }
 
         }

@@ -443,8 +443,9 @@ namespace Mp3Cutter.ViewModel
         {
             try
             {
-                // Opens the history entry one position before ListIndex, then steps the index
-                // back. An index of 0 gives -1, which throws and only reaches the log below.
+                // Opens the history entry one position before ListIndex, drops the undone entry
+                // and steps the index back. An index of 0 gives -1, which throws and only reaches
+                // the log below.
                 var previousRecentFilePath = Utils.C.CreatedFilePaths[Utils.C.ListIndex - 1];
 
                 if ((previousRecentFilePath != null) && File.Exists(previousRecentFilePath))
@@ -452,6 +453,7 @@ namespace Mp3Cutter.ViewModel
                     SoundEngine.OpenFile(previousRecentFilePath);
                     _totalTime = MainHandler.FormatDuration(SoundEngine.ActiveStream.TotalTime);
                     InvokePropertyChanged("TotalTime");
+                    Utils.C.CreatedFilePaths.RemoveAt(Utils.C.ListIndex);
                     Utils.C.ListIndex--;
 
                     if (Utils.C.ListIndex <= 0)
