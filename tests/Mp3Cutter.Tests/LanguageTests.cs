@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using AbFlexTrans;
 using AbSettings;
 using Mp3Cutter.Utils;
@@ -58,6 +59,23 @@ namespace Mp3Cutter.Tests
             Assert.Equal("Abschneiden", german.GetEntry("Trim"));
             Assert.Equal("kept", english.GetEntry("NotAProperty"));
             Assert.Equal("kept", german.GetEntry("NotAProperty"));
+        }
+
+        [Fact]
+        public void EveryTextTheScreensBindIsALanguageTextThatGermanTranslates()
+        {
+            var dir = new DirectoryInfo(G.GetAppDirectory());
+            while (!Directory.Exists(Path.Combine(dir.FullName, "src", "Controls")))
+                dir = dir.Parent;
+            var bound = Directory.GetFiles(Path.Combine(dir.FullName, "src"), "*.xaml", SearchOption.AllDirectories)
+                .SelectMany(f => Regex.Matches(File.ReadAllText(f), @"static_language}, Path=(\w+)").Cast<Match>())
+                .Select(m => m.Groups[1].Value).Distinct().ToList();
+
+            G.S.ApplicationTitle = G.S.AppName;
+            G.Language = G.GetLanguages().Single(l => l.LanguageCultureName == "de");
+            Assert.Contains("StartTimeHint", bound);
+            Assert.All(bound, name => Assert.False(string.IsNullOrEmpty((string)typeof(Language).GetProperty(name).GetValue(Language.Instance)), name));
+            G.Language = G.GetLanguages().Single(l => l.LanguageCultureName == "en");
         }
     }
 }
