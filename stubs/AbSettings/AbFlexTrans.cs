@@ -13,8 +13,8 @@ namespace AbFlexTrans
 {
     public class LanguageInfo
     {
-        public string LanguageCultureName { get; internal set; }
-        public string DisplayName { get; internal set; }
+        public string LanguageCultureName { get; set; }
+        public string DisplayName { get; set; }
         public IDictionary<string, string> Entries { get; } = new Dictionary<string, string>();
 
         // Null when the key is missing.

@@ -11,10 +11,10 @@ namespace WPFSoundVisualizationLib
 
     public interface IWaveformPlayer : INotifyPropertyChanged
     {
-        double ChannelPosition { get; set; }
+        double ChannelPosition { get; }
         double ChannelLength { get; }
         float[] WaveformData { get; }
-        TimeSpan SelectionBegin { get; set; }
-        TimeSpan SelectionEnd { get; set; }
+        TimeSpan SelectionBegin { get; }
+        TimeSpan SelectionEnd { get; }
     }
 }

@@ -8,12 +8,6 @@ namespace WPFSoundVisualizationLib
 {
     public class TimeEditorEventArgs : EventArgs
     {
-        public TimeEditorEventArgs(TimeSpan value)
-        {
-            Value = value;
-        }
-
-        public TimeSpan Value { get; }
     }
 
     public class TimeEditor : UserControl
@@ -68,7 +62,7 @@ namespace WPFSoundVisualizationLib
                 return;
             }
             Show(entered.Value);
-            Editing?.Invoke(this, new TimeEditorEventArgs(Value));
+            Editing?.Invoke(this, new TimeEditorEventArgs());
         }
 
         // Accepts "ss", "mm:ss" or "h:mm:ss" with whole, non-negative numbers.

@@ -77,5 +77,16 @@ namespace Mp3Cutter.Tests
             Assert.All(bound, name => Assert.False(string.IsNullOrEmpty((string)typeof(Language).GetProperty(name).GetValue(Language.Instance)), name));
             G.Language = G.GetLanguages().Single(l => l.LanguageCultureName == "en");
         }
+
+        [Fact]
+        public void HelpFindsTheManualOfTheCurrentLanguageBesideTheProgram()
+        {
+            foreach (var culture in new[] { "de", "en" })
+            {
+                G.Language = G.GetLanguages().Single(l => l.LanguageCultureName == culture);
+                Assert.Equal("Manual_" + culture + ".pdf", Path.GetFileName(C.Instance.ManualPath));
+                Assert.StartsWith("%PDF-", File.ReadAllText(C.Instance.ManualPath));
+            }
+        }
     }
 }
