@@ -61,7 +61,7 @@ namespace AbFlexTransEditor
                 MessageBox.Show("Enter the culture name of the new language.");
                 return;
             }
-            var language = new LanguageInfo { LanguageCultureName = culture, DisplayName = _displayName.Text.Trim().Length > 0 ? _displayName.Text.Trim() : culture };
+            var language = new LanguageInfo { LanguageCultureName = culture, DisplayName = _displayName.Text.Trim() };
             foreach (DataGridViewRow row in _grid.Rows)
                 language.Entries[(string)row.Cells[0].Value] = (string)row.Cells[1].Value ?? "";
             string target = Path.Combine(Path.GetDirectoryName(_file), culture + ".lang");
