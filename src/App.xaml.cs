@@ -96,7 +96,7 @@ namespace Mp3Cutter {
             this.Dispatcher.UnhandledException += Dispatcher_UnhandledException;
             System.Windows.Forms.Application.ThreadException += Application_ThreadException;
 
-            G.log("Static initialization took: " + DateTime.Now.Subtract(startupTime).Milliseconds + "ms");
+            G.log("Static initialization took: " + (long)DateTime.Now.Subtract(startupTime).TotalMilliseconds + "ms");
 
             // Startup runs on the UI thread, so this sleep delays creation of the main window by
             // about 1.5 s.
@@ -120,7 +120,7 @@ namespace Mp3Cutter {
                 }
             });
             // This fires right after queueing the call, not after the call finishes.
-            G.log("AbAPICall initialization finished after: " + DateTime.Now.Subtract(startupTime).Milliseconds + "ms");
+            G.log("AbAPICall initialization finished after: " + (long)DateTime.Now.Subtract(startupTime).TotalMilliseconds + "ms");
             //////////////////Init Api
             G.log(G.Language.GetEntry("AbCore.AbUpdater.MessageConnect"));
             // AppName is required because the mutex name and the title and update-name fallbacks

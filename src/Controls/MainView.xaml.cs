@@ -64,7 +64,7 @@ namespace Mp3Cutter.Controls
             {
                 mp3Path = openFileDlg.FileName;
                 // mp3Path is kept so the cut handlers know the source file; until a file is opened
-                // it is null.
+                // it is null and they do nothing.
                 NAudioEngine.Instance.OpenFile(openFileDlg.FileName);
             }
         }
@@ -97,6 +97,7 @@ namespace Mp3Cutter.Controls
 
         private void TrimMp3(object sender, RoutedEventArgs e)
         {
+            if (mp3Path == null) return;
             // ChangeExtension replaces only the last extension, e.g. "song.mp3" becomes
             // "song.trimmed.mp3" next to the source.
             var output = Path.ChangeExtension(mp3Path, ".trimmed.mp3");
@@ -146,13 +147,15 @@ namespace Mp3Cutter.Controls
                 }
             }
 
-            // The new file is loaded into the engine, so later cuts still take their input from
-            // mp3Path, the original.
+            // The new file is loaded into the engine and becomes mp3Path, so later cuts take their
+            // input from the track whose selection they use.
             soundEngine.OpenFile(outputPath);
+            mp3Path = outputPath;
         }
 
         private void CutoutMp3(object sender, RoutedEventArgs e)
         {
+            if (mp3Path == null) return;
             var output = Path.ChangeExtension(mp3Path, ".cuttedout.mp3");
             CutOutMp3(mp3Path, output, soundEngine.SelectionBegin, soundEngine.SelectionEnd);
         }
@@ -184,8 +187,9 @@ namespace Mp3Cutter.Controls
                 }
             }
 
-            // The result replaces the current track in the engine.
+            // The result replaces the current track in the engine and in mp3Path.
             soundEngine.OpenFile(outputPath);
+            mp3Path = outputPath;
         }
     }
 }

@@ -39,8 +39,9 @@ namespace Mp3Cutter.Controls
             // see the load.
             NAudioEngine.Instance.OpenFile(filepath);
             // Subscribed after OpenFile, so property changes raised during loading are not handled
-            // here.
-            SoundEngine.PropertyChanged += NAudioEngine_PropertyChanged;
+            // here, and only while the panel is shown, so a removed panel is let go.
+            Loaded += (sender, args) => SoundEngine.PropertyChanged += NAudioEngine_PropertyChanged;
+            Unloaded += (sender, args) => SoundEngine.PropertyChanged -= NAudioEngine_PropertyChanged;
         }
 
         void NAudioEngine_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)

@@ -60,7 +60,10 @@ namespace Mp3Cutter.Controls
             WaveformTimeline.RegisterSoundPlayer(SoundEngine);
             // Registered with the waveform only, before the file opens.
             NAudioEngine.Instance.OpenFile(filepath);
-            SoundEngine.PropertyChanged += NAudioEngine_PropertyChanged;
+            // The shared engine is listened to only while the panel is shown, so a removed panel
+            // is let go.
+            Loaded += (sender, args) => SoundEngine.PropertyChanged += NAudioEngine_PropertyChanged;
+            Unloaded += (sender, args) => SoundEngine.PropertyChanged -= NAudioEngine_PropertyChanged;
             // Typing in either editor writes straight to the engine's selection bounds, which in
             // turn fire SelectionBegin/SelectionEnd back into the editors.
             StartTimeEdit.Editing += StartTimeEdit_Editing;

@@ -278,8 +278,13 @@ namespace Mp3Cutter.Handlers
                             }
                         }));
                     }
-                    else 
+                    else
+                    {
                         System.Windows.MessageBox.Show(Language.Instance.MergedFileNotFound, Language.Instance.MergedFileNotFoundHint);
+                        C.IsWorking = false;
+                        C.AddedMusic.Clear();
+                        MainView1.OverlayGrid.Visibility = Visibility.Collapsed;
+                    }
                 }
                 
             }
@@ -325,6 +330,8 @@ namespace Mp3Cutter.Handlers
                 {
                     System.Windows.MessageBox.Show(Language.Instance.MergedFileNotFound,
                         Language.Instance.MergedFileNotFoundHint);
+                    C.AddedMusic.Clear();
+                    MainView1.OverlayGrid.Visibility = Visibility.Collapsed;
                 }
             }
             else if(files != null && filesEnumerator <= files.Count - 1)
@@ -473,6 +480,9 @@ namespace Mp3Cutter.Handlers
                 else
                 {
                     System.Windows.MessageBox.Show(Language.Instance.MergedFileNotFound, Language.Instance.MergedFileNotFoundHint);
+                    C.IsWorking = false;
+                    C.AddedMusic.Clear();
+                    MainView1.OverlayGrid.Visibility = Visibility.Collapsed;
                 }
             }
         }
@@ -991,6 +1001,8 @@ namespace Mp3Cutter.Handlers
             catch (Exception ex)
             {
                 G.log(ex + " Could not merge files! " + ex);
+                // A part-written file is removed, so callers do not take it for a merge.
+                if (File.Exists(targetPath)) File.Delete(targetPath);
 
                 System.Windows.MessageBox.Show(Language.Instance.FileOpenTrouble,
                     Language.Instance.FileOpenTroubleHint);
@@ -1042,6 +1054,7 @@ namespace Mp3Cutter.Handlers
             catch (Exception ex)
             {
                 G.log(ex + " Could not merge files: " + leftFilePath + rightFilePath);
+                if (File.Exists(targetPath)) File.Delete(targetPath);
 
                 System.Windows.MessageBox.Show(Language.Instance.FileOpenTrouble,
                     Language.Instance.FileOpenTroubleHint);
@@ -1228,9 +1241,11 @@ namespace Mp3Cutter.Handlers
                 catch (Exception e)
                 {
                     G.log(e + " Could not duplicate frames within file: " + inputPath);
+                    // A copy that failed part-way is neither opened nor added to the history.
+                    C.IsWorking = false;
+                    return;
                 }
 
-                // The output is tagged even if the copy failed part-way.
                 SignMp3File(outputPath);
 
                 try
@@ -1330,6 +1345,8 @@ namespace Mp3Cutter.Handlers
                     catch (Exception e)
                     {
                         G.log(e + " Could not move frames within file: " + inputPath);
+                        C.IsWorking = false;
+                        return;
                     }
 
                     SignMp3File(outputPath);
@@ -1585,15 +1602,17 @@ namespace Mp3Cutter.Handlers
                         Ffmpeg.Start();
                         Ffmpeg.PriorityClass = ProcessPriorityClass.BelowNormal;
 
+                        // stderr is read to its end, in one piece, before the wait, so ffmpeg
+                        // never blocks on a full pipe.
+                        var strErr = Ffmpeg.StandardError;
+                        var out1 = strErr.ReadToEnd();
+
                         while (!Ffmpeg.HasExited)
                         {
                             Ffmpeg.WaitForExit(50);
 
                         }
-
-                        // stderr is read only after exit, in one piece.
-                        var strErr = Ffmpeg.StandardError;
-                        var out1 = strErr.ReadToEnd();
+                        Ffmpeg.Close();
 
                         if (out1.Contains("Duration:"))
                         {
@@ -1752,6 +1771,7 @@ namespace Mp3Cutter.Handlers
                         if (!string.IsNullOrEmpty(afile) && !string.IsNullOrWhiteSpace(afile))
                         {
 
+                            isMp3 = false;
                             var extension = Path.GetExtension(afile).Split('.')[1];
 
                             foreach (var ext in C.Mp3Extensions)
@@ -1761,12 +1781,11 @@ namespace Mp3Cutter.Handlers
                                 {
                                     isMp3 = true;
                                 }
-                                else
-                                {
-                                    isMp3 = false;
-                                }
 
                             }
+
+                            // Every file of the list must have one of the extensions.
+                            if (!isMp3) break;
                         }
                     }
                 }

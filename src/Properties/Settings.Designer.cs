@@ -351,7 +351,7 @@ namespace Mp3Cutter.Properties {
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("http://get.adobe.com/de/reader/")]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://get.adobe.com/reader/")]
         public string pdfViewerDownloadUrl_en {
             get {
                 return ((string)(this["pdfViewerDownloadUrl_en"]));

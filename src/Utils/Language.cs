@@ -491,7 +491,7 @@ namespace Mp3Cutter.Utils
 
         #region NoPdfReader
 
-        [DefaultValue("You can open this file only using a PDF Viewer program. If you don't have installed such a program you can download the Adobe Reader from following url: http://get.adobe.com/de/reader/")]
+        [DefaultValue("You can open this file only using a PDF Viewer program. If you don't have installed such a program you can download the Adobe Reader from following url: http://get.adobe.com/reader/")]
         [German("Diese Datei können Sie nur mit einem PDF Viewer-Programm öffnen. Falls Sie keins installiert haben, dann können Sie sich z.B. das Adobe Reader von folgendem Link herunterladen: http://www.adobe.com/de/products/reader.html")]
         public string NoPdfReader { get; set; }
 

@@ -711,6 +711,7 @@ namespace Mp3Cutter.ViewModel
             catch (Exception exception)
             {
                 G.log(exception + " Could not trim file: " + inputfilename);
+                Utils.C.IsWorking = false;
             }
         }
 
@@ -752,7 +753,7 @@ namespace Mp3Cutter.ViewModel
                     }
 
                     // IsWorking is set only after all frames are read and is cleared at the very
-                    // end, after the new file is open.
+                    // end, after the new file is open, or by Trim when a step fails.
                     Utils.C.IsWorking = true;
 
                     // Selected frames are removed from the full list, and only the remaining
@@ -835,6 +836,7 @@ namespace Mp3Cutter.ViewModel
             catch (Exception exception)
             {
                 G.log(exception + " Could not cut out frames from file: " + inputfilename);
+                Utils.C.IsWorking = false;
             }
         }
 
@@ -958,6 +960,9 @@ namespace Mp3Cutter.ViewModel
             catch (Exception exception)
             {
                 G.log(exception + " Could not read frames from file: " + Filepath);
+                // A copy that failed part-way keeps nothing, so Move and Duplicate stay disabled.
+                allFrames.Clear();
+                framesToBeRetrieved.Clear();
             }
 
             Utils.C.AllFrames = allFrames;
@@ -1141,6 +1146,8 @@ namespace Mp3Cutter.ViewModel
                 Ffmpeg.BeginOutputReadLine();
                 Ffmpeg.BeginErrorReadLine();
                 Ffmpeg.WaitForExit();
+                // Only a clean exit counts as a written fade; the completion handler reads this.
+                e.Result = Ffmpeg.ExitCode == 0;
                 Ffmpeg.Close();
             }
             catch (Exception exception)
@@ -1154,6 +1161,13 @@ namespace Mp3Cutter.ViewModel
             if (Mp3Panel1.OverlayGrid.IsVisible)
             {
                 Mp3Panel1.OverlayGrid.Visibility = Visibility.Collapsed;
+            }
+
+            // A fade whose ffmpeg did not start or failed has no output to open.
+            if (!(e.Result is true))
+            {
+                Utils.C.IsWorking = false;
+                return;
             }
 
             // Same bookkeeping as TrimMp3 and CutoutMp3: the new file is opened, appended to the
@@ -1319,6 +1333,7 @@ namespace Mp3Cutter.ViewModel
 
                         StreamReader errors = Ffmpeg.StandardError;
                         string result = errors.ReadToEnd();
+                        Ffmpeg.Close();
 
                         if (result.Contains("Duration:"))
                         {

@@ -31,8 +31,10 @@ namespace Mp3Cutter.Tests
             Assert.True(MainHandler.IsMp3Path(@"C:\music\Song.MP3"));
             Assert.False(MainHandler.IsMp3Path("song.wav"));
             Assert.False(MainHandler.IsMp3Path("song"));
-            Assert.True(MainHandler.IsMp3Path(null, new List<string> { "a.wav", "b.mp3" }));
+            Assert.True(MainHandler.IsMp3Path(null, new List<string> { "a.mp3", "b.MP3" }));
+            Assert.False(MainHandler.IsMp3Path(null, new List<string> { "a.wav", "b.mp3" }));
             Assert.False(MainHandler.IsMp3Path(null, new List<string> { "a.mp3", "b.wav" }));
+            Assert.False(MainHandler.IsMp3Path(null, new List<string> { "a.mp3", "b" }));
         }
 
         [Fact]

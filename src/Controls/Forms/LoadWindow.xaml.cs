@@ -37,7 +37,7 @@ namespace Mp3Cutter.Controls.Forms
 			WindowLoading = new LoadWindow();
 			// Showing is posted to the UI dispatcher, so the window is created here but shown on
 			// the UI thread.
-			while (C.IsWorking) {
+			if (C.IsWorking) {
 				Application.Current.Dispatcher.BeginInvoke(
 						new Action(() => {
 						WindowLoading.Show();

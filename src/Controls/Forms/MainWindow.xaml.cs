@@ -49,7 +49,7 @@ namespace Mp3Cutter.Controls.Forms {
             catch (Exception ex) {
                 G.log("An error was occured during creating the main window constructor " + ex);
             }
-            G.log("MainWindow constructor called after static initialization: " + DateTime.Now.Subtract(App.startupTime).Milliseconds + "ms");
+            G.log("MainWindow constructor called after static initialization: " + (long)DateTime.Now.Subtract(App.startupTime).TotalMilliseconds + "ms");
 
             InitializeComponent();
             // Set after InitializeComponent; OnMoveWindow and OnCloseWindow act through this
@@ -115,7 +115,7 @@ namespace Mp3Cutter.Controls.Forms {
         }
         private void m_window_Loaded(object sender, RoutedEventArgs e) {
             AppReady();
-            G.log("MainWindow Loaded finished after calling Regscreen-Test after: " + DateTime.Now.Subtract(App.startupTime).Milliseconds + "ms (" + closedBecauseDoesntWantToRegister + ")");
+            G.log("MainWindow Loaded finished after calling Regscreen-Test after: " + (long)DateTime.Now.Subtract(App.startupTime).TotalMilliseconds + "ms (" + closedBecauseDoesntWantToRegister + ")");
         }
 
 

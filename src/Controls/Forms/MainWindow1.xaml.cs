@@ -181,7 +181,7 @@ namespace Mp3Cutter.Controls.Forms
 			}
 
 			if(C.N.Queue.Count == 0 && C.N != null && C.N.CustomBalloon != null)
-				C.N.CustomBalloon.IsOpen.ToString();
+				C.N.CustomBalloon.IsOpen = false;
 		}
 		/// <summary>
 		/// Eventhandler for loaded event and check of registration
@@ -213,6 +213,7 @@ namespace Mp3Cutter.Controls.Forms
 				closedBecauseDoesntWantToRegister = true;
 				Application.Current.Shutdown();
 				Close();
+				return;
 			}
 			else if(AbWpfRegistration.AbWpfRegistration.NewlyRegistered)
 			{
@@ -283,9 +284,9 @@ namespace Mp3Cutter.Controls.Forms
 				Application.Current.Shutdown();
 
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
-				G.log("Error occured when closing window");
+				G.log("Error occured when closing window " + ex);
 			}
 		}
 
@@ -372,8 +373,9 @@ namespace Mp3Cutter.Controls.Forms
                     if(!mfI.Exists) {
                         mfI.Create();
                     }
-                    // On newer systems only the Music folder itself is created. The "Obrotia mp3"
-                    // subfolder is stored as a path but not created here.
+                    // On newer systems the "Obrotia mp3" subfolder of the Music folder is created
+                    // and stored.
+                    System.IO.Directory.CreateDirectory(mfI.FullName + @"\" + "Obrotia mp3");
                     G.Sk.SetEntry("ProgramDefaultDirectory", mfI.FullName+@"\" + "Obrotia mp3");
                     retVal = mfI.FullName + @"\" + "Obrotia mp3";
                 }
