@@ -20,8 +20,8 @@ using Mp3Cutter.Utils;
 using Mp3Cutter.ViewModel;
 using NAudio.Wave;
 using HundredMilesSoftware.UltraID3Lib;
-using AbForms = System.Windows.Forms;
-using AbApplication = System.Windows.Application;
+using Forms = System.Windows.Forms;
+using Application = System.Windows.Application;
 using Binding = System.Windows.Data.Binding;
 using WPFSoundVisualizationLib;
 
@@ -99,13 +99,13 @@ namespace Mp3Cutter.Handlers
                 filePath = open.FileName;
 
 
-                if (result == AbForms.DialogResult.OK)
+                if (result == Forms.DialogResult.OK)
                 {
                     if (!MainView1.OverlayGrid.IsVisible)
                     {
                         C.IsWorking = true;
                         
-                        AbApplication.Current.Dispatcher.BeginInvoke(
+                        Application.Current.Dispatcher.BeginInvoke(
                            new ThreadStart(() =>
                            {
                                MainView1.OverlayGrid.Visibility = System.Windows.Visibility.Visible;
@@ -116,7 +116,7 @@ namespace Mp3Cutter.Handlers
 
                     // The work is queued on the UI thread because AddMp3 and AdjustFile create and
                     // show WPF controls.
-                    AbApplication.Current.Dispatcher.BeginInvoke((System.Action)(() =>
+                    Application.Current.Dispatcher.BeginInvoke((System.Action)(() =>
                     {
                         if (!MainView1.OverlayGrid.IsVisible)
                         {
@@ -172,11 +172,11 @@ namespace Mp3Cutter.Handlers
             {
                 // The merge window takes exactly two files. Any other count selected with OK only
                 // shows a notice.
-                if (result == AbForms.DialogResult.OK && ( multipleOpen.FileNames.Count() != 2))
+                if (result == Forms.DialogResult.OK && ( multipleOpen.FileNames.Count() != 2))
                 {
                     System.Windows.MessageBox.Show(Language.Instance.FileDialog2Notification, Language.Instance.FileDialog2NotificationHint);
                 }
-                else if (result == AbForms.DialogResult.OK && multipleOpen.FileNames.Count() == 2)
+                else if (result == Forms.DialogResult.OK && multipleOpen.FileNames.Count() == 2)
                 {
                     firstFilePath = multipleOpen.FileNames[0];
                     secondFilePath = multipleOpen.FileNames[1];
@@ -216,7 +216,7 @@ namespace Mp3Cutter.Handlers
                 {
                     C.IsWorking = true;
                     
-                    AbApplication.Current.Dispatcher.BeginInvoke(
+                    Application.Current.Dispatcher.BeginInvoke(
                         new ThreadStart(() =>
                         {
                             MainView1.OverlayGrid.Visibility = System.Windows.Visibility.Visible;
@@ -265,7 +265,7 @@ namespace Mp3Cutter.Handlers
                     var fileInfo = new FileInfo(outputPath);
                     if (fileInfo.Exists)
                     {
-                        AbApplication.Current.Dispatcher.BeginInvoke((System.Action) (() =>
+                        Application.Current.Dispatcher.BeginInvoke((System.Action) (() =>
                         {
                             if (C.Instance.AdjustBitrateEnabled)
                             {
@@ -314,7 +314,7 @@ namespace Mp3Cutter.Handlers
                 var fileInfo = new FileInfo(outputPath);
                 if (fileInfo.Exists)
                 {
-                    AbApplication.Current.Dispatcher.BeginInvoke((System.Action) (() =>
+                    Application.Current.Dispatcher.BeginInvoke((System.Action) (() =>
                     {
                         if (C.Instance.AdjustBitrateEnabled)
                         {
@@ -430,7 +430,7 @@ namespace Mp3Cutter.Handlers
                 {
                     C.IsWorking = true;
                     
-                    AbApplication.Current.Dispatcher.BeginInvoke(
+                    Application.Current.Dispatcher.BeginInvoke(
                         new ThreadStart(() =>
                         {
                             MainView1.OverlayGrid.Visibility = System.Windows.Visibility.Visible;
@@ -470,7 +470,7 @@ namespace Mp3Cutter.Handlers
                 var fileInfo = new FileInfo(outputPath);
                 if (fileInfo.Exists)
                 {
-                    AbApplication.Current.Dispatcher.BeginInvoke((System.Action) (() =>
+                    Application.Current.Dispatcher.BeginInvoke((System.Action) (() =>
                     {
                         // Unlike the other merge paths, this one never routes the result through
                         // AdjustFile.
@@ -1085,7 +1085,7 @@ namespace Mp3Cutter.Handlers
 
                     // The panel is added to the grid at Background priority, so it appears after
                     // pending higher-priority UI work.
-                    AbApplication.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background,
+                    Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background,
                         new ThreadStart(() =>
                         {
                             MainView1.AddButton.Visibility = Visibility.Collapsed;
