@@ -43,20 +43,20 @@ namespace Mp3Cutter.Handlers
             // WM_APPCOMMAND goes to the app's own main window, and the shell turns the command
             // into a system volume change. The command code sits in the high word of lParam, so
             // 0x80000 is command 8 shifted left by 16.
-            SendMessageW(new WindowInteropHelper((Window) MainWindow1.Handle).Handle, WM_APPCOMMAND,
-                new WindowInteropHelper((Window) MainWindow1.Handle).Handle, (IntPtr) APPCOMMAND_VOLUME_MUTE);
+            SendMessageW(new WindowInteropHelper(MainWindow1.Handle).Handle, WM_APPCOMMAND,
+                new WindowInteropHelper(MainWindow1.Handle).Handle, (IntPtr) APPCOMMAND_VOLUME_MUTE);
         }
 
         private static void VolDown()
         {
-            SendMessageW(new WindowInteropHelper((Window) MainWindow1.Handle).Handle, WM_APPCOMMAND,
-                new WindowInteropHelper((Window) MainWindow1.Handle).Handle, (IntPtr) APPCOMMAND_VOLUME_DOWN);
+            SendMessageW(new WindowInteropHelper(MainWindow1.Handle).Handle, WM_APPCOMMAND,
+                new WindowInteropHelper(MainWindow1.Handle).Handle, (IntPtr) APPCOMMAND_VOLUME_DOWN);
         }
 
         private static void VolUp()
         {
-            SendMessageW(new WindowInteropHelper((Window) MainWindow1.Handle).Handle, WM_APPCOMMAND,
-                new WindowInteropHelper((Window) MainWindow1.Handle).Handle, (IntPtr) APPCOMMAND_VOLUME_UP);
+            SendMessageW(new WindowInteropHelper(MainWindow1.Handle).Handle, WM_APPCOMMAND,
+                new WindowInteropHelper(MainWindow1.Handle).Handle, (IntPtr) APPCOMMAND_VOLUME_UP);
         }
 
         #region AddMp3
@@ -1154,7 +1154,7 @@ namespace Mp3Cutter.Handlers
                         SoundEngine.Stop();
                     }
 
-                    MainView1.Mp3Grid.Children.Remove((UIElement) Mp3Panel1.Handle);
+                    MainView1.Mp3Grid.Children.Remove(Mp3Panel1.Handle);
 
                     MainView1.AddButton.Visibility = Visibility.Visible;
                     MainView1.MergeButton.Visibility = Visibility.Visible;

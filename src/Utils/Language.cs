@@ -1237,12 +1237,12 @@ namespace Mp3Cutter.Utils
                         // The English dictionary gets the attribute text, not the loaded
                         // translation, so the files are rewritten from the attributes. Add would
                         // throw on a duplicate key, but property names are unique within the type.
-                        EnglishAttributeEntries.Add(entry, (string)((DefaultValueAttribute)defValueInfo[0]).Value);
+                        EnglishAttributeEntries.Add(entry, (string)defValueInfo[0].Value);
 
                     }
                     if (GermanAttributeInfo.Length == 1)
                     {
-                        GermanAttributeEntries.Add(entry, ((GermanAttribute)GermanAttributeInfo[0]).Value);
+                        GermanAttributeEntries.Add(entry, GermanAttributeInfo[0].Value);
                     }
 
                 }
