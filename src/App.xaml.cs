@@ -58,8 +58,7 @@ namespace Mp3Cutter {
             try {
                 foreach (SettingsProperty settingsProperty in Mp3Cutter.Properties.Settings.Default.Properties) {
                     if (settingsProperty.PropertyType == typeof(string)) {
-                        Type type = typeof(AbSettings.Properties.Settings);
-                        if (type.GetProperty(settingsProperty.Name) != null) {
+                        if (typeof(AbSettings.Properties.Settings).GetProperty(settingsProperty.Name) != null) {
                             PropertyInfo pi = typeof(AbSettings.Properties.Settings).GetProperty(settingsProperty.Name);
                             // Writes DefaultValue, not a value the user saved.
                             pi.SetValue(AbSettings.Properties.Settings.Default, settingsProperty.DefaultValue, null);

@@ -130,7 +130,7 @@ namespace Mp3Cutter.Controls
                 {
                     // Assigning position only when it is not already 0 avoids one more
                     // ChannelPosition change.
-                    if (Math.Abs(SoundEngine.ChannelPosition - 0) > 0)
+                    if (Math.Abs(SoundEngine.ChannelPosition) > 0)
                     {
                         SoundEngine.ChannelPosition = 0;
                     }

@@ -494,7 +494,6 @@ namespace Mp3Cutter.Handlers
         private static void FadeInOutFile(string filePath)
         {
             var targetDir = C.ProgramDefaultDirectory;
-            var targetDir1 = "\\";
 
             var fileName = Path.GetFileNameWithoutExtension(filePath);
 
@@ -502,7 +501,7 @@ namespace Mp3Cutter.Handlers
             // Path.ChangeExtension appends a dot and the new extension. For "song", random 4213
             // and millisecond 57, the name becomes "song.421357.fadedInOut.mp3".
             var targetPath =
-                targetDir + targetDir1 + Path.ChangeExtension(fileName, changedExt + DateTime.Now.Millisecond.ToString(CultureInfo.InvariantCulture) + ".fadedInOut.mp3");
+                targetDir + "\\" + Path.ChangeExtension(fileName, changedExt + DateTime.Now.Millisecond.ToString(CultureInfo.InvariantCulture) + ".fadedInOut.mp3");
 
             string duration = null;
             // The duration is taken from a separate ffmpeg run and is needed before the fade
@@ -599,7 +598,6 @@ namespace Mp3Cutter.Handlers
         private static void FadeInFile(string filePath)
         {
             var targetDir = C.ProgramDefaultDirectory;
-            var targetDir1 = "\\";
 
             var fileName = Path.GetFileNameWithoutExtension(filePath);
 
@@ -607,7 +605,7 @@ namespace Mp3Cutter.Handlers
 
             var changedExt = RandomGen.Next(0, 100000);
             var targetPath =
-                targetDir + targetDir1 + Path.ChangeExtension(fileName, changedExt + DateTime.Now.Millisecond.ToString(CultureInfo.InvariantCulture) + ".fadedIn.mp3");
+                targetDir + "\\" + Path.ChangeExtension(fileName, changedExt + DateTime.Now.Millisecond.ToString(CultureInfo.InvariantCulture) + ".fadedIn.mp3");
 
             var arguments = " -i \"" + filePath + @"""" +
                             " -y -acodec libmp3lame -vn -filter:a " +
@@ -681,7 +679,6 @@ namespace Mp3Cutter.Handlers
         private static void FadeInRightFile(string rightPath, string rightName)
         {
             var targetDir = C.ProgramDefaultDirectory;
-            var targetDir1 = "\\";
 
             var fileName = rightName;
 
@@ -690,7 +687,7 @@ namespace Mp3Cutter.Handlers
             // The result is kept in a static field because the thread delegate cannot return a
             // value. JoinMp3Files reads it afterwards.
             fadedInRightFile =
-                targetDir + targetDir1 + Path.ChangeExtension(fileName, changedExt + DateTime.Now.Millisecond.ToString(CultureInfo.InvariantCulture) + ".transitted.mp3");
+                targetDir + "\\" + Path.ChangeExtension(fileName, changedExt + DateTime.Now.Millisecond.ToString(CultureInfo.InvariantCulture) + ".transitted.mp3");
 
             var arguments = " -i \"" + rightPath + @""""+
                             " -y -acodec libmp3lame -vn -filter:a " +
@@ -766,13 +763,12 @@ namespace Mp3Cutter.Handlers
         private static void FadeOutFile(string filePath)
         {
             var targetDir = C.ProgramDefaultDirectory;
-            var targetDir1 = "\\";
 
             var fileName = Path.GetFileNameWithoutExtension(filePath);
 
             var changedExt = RandomGen.Next(0, 100000);
             var targetPath =
-                targetDir + targetDir1 + Path.ChangeExtension(fileName, changedExt + DateTime.Now.Millisecond.ToString(CultureInfo.InvariantCulture) + ".fadedOut.mp3");
+                targetDir + "\\" + Path.ChangeExtension(fileName, changedExt + DateTime.Now.Millisecond.ToString(CultureInfo.InvariantCulture) + ".fadedOut.mp3");
 
             string duration = null;
             var getDuration = new Thread(() =>
@@ -862,14 +858,13 @@ namespace Mp3Cutter.Handlers
         private static void FadeOutLeftFile(string leftPath, string leftName)
         {
             var targetDir = C.ProgramDefaultDirectory;
-            var targetDir1 = "\\";
 
             var fileName = leftName;
 
 
             var changedExt = RandomGen.Next(0, 100000);
             fadedOutLeftFile =
-                targetDir + targetDir1 + Path.ChangeExtension(fileName, changedExt + DateTime.Now.Millisecond.ToString(CultureInfo.InvariantCulture) + ".transitted.mp3");
+                targetDir + "\\" + Path.ChangeExtension(fileName, changedExt + DateTime.Now.Millisecond.ToString(CultureInfo.InvariantCulture) + ".transitted.mp3");
 
             string duration = null;
             var getDuration = new Thread(() =>
@@ -960,9 +955,8 @@ namespace Mp3Cutter.Handlers
             // millisecond 57.
             var targetPath = C.ProgramDefaultDirectory + "\\" + Path.ChangeExtension(fileName, RandomGen.Next(0,100000) + DateTime.Now.Millisecond.ToString(CultureInfo.InvariantCulture) + ".merged.mp3");
 
-            var paths = new List<string>();
             // The caller's list is used directly, not copied.
-            paths = filesTojoin;
+            var paths = filesTojoin;
 
             try
             {
@@ -1020,8 +1014,7 @@ namespace Mp3Cutter.Handlers
             var fileName = leftFileName + "+" + rightFileName;
             var targetPath = C.ProgramDefaultDirectory + "\\" + Path.ChangeExtension(fileName, RandomGen.Next(0, 100000) + DateTime.Now.Millisecond.ToString(CultureInfo.InvariantCulture) + ".merged.mp3");
             
-            var paths = new List<string>();
-            paths = new List<string>() { leftFilePath, rightFilePath };
+            var paths = new List<string>() { leftFilePath, rightFilePath };
 
             try
             {
@@ -1386,14 +1379,13 @@ namespace Mp3Cutter.Handlers
         public static string AdjustFile(string originalFilePath, string originalFileName)
         {
             var targetDir = C.ProgramDefaultDirectory;
-            var targetDir1 = "\\";
 
             var fileName = originalFileName;
 
 
             var changedExt = RandomGen.Next(0, 100000);
             var targetPath =
-                targetDir + targetDir1 + Path.ChangeExtension(fileName, changedExt + DateTime.Now.Millisecond.ToString(CultureInfo.InvariantCulture) + ".mp3");
+                targetDir + "\\" + Path.ChangeExtension(fileName, changedExt + DateTime.Now.Millisecond.ToString(CultureInfo.InvariantCulture) + ".mp3");
 
             var arguments = " -i \"" + originalFilePath + @""" -y" + " -acodec libmp3lame" +
                             " -ar 44100 " +
@@ -1702,9 +1694,7 @@ namespace Mp3Cutter.Handlers
 
             if (filename != null && otherFilenames == null)
             {
-                var count = C.AddedMusic.Capacity;
-
-                if (count != null && C.AddedMusic.Contains(filename))
+                if (C.AddedMusic.Contains(filename))
                 {
                     exists = true;
                 }
@@ -1713,7 +1703,7 @@ namespace Mp3Cutter.Handlers
             {
                 foreach (var file in otherFilenames)
                 {
-                    if (C.AddedMusic.Capacity != null && C.AddedMusic.Contains(file))
+                    if (C.AddedMusic.Contains(file))
                     {
                         exists = true;
                     }

@@ -1068,8 +1068,7 @@ namespace Mp3Cutter.Utils
                 string att = "ManualName_" + GetLanguageShortLettersLowercase();
                 // A setting that exists but holds null returns null, not string.Empty. HasManual
                 // treats both as no manual.
-                var attValue = (string)typeof(Settings).GetProperty(att).GetValue(C.S, null);
-                return attValue;
+                return (string)typeof(Settings).GetProperty(att).GetValue(C.S, null);
             }
             catch (Exception)
             {

@@ -668,7 +668,7 @@ namespace Mp3Cutter.ViewModel
             {
                 // Rewinds to the start before stopping so the next Play begins at zero. The check
                 // only skips the assignment when the position is already 0.
-                if (Math.Abs(NAudioEngine.Instance.ChannelPosition - 0) > 0)
+                if (Math.Abs(NAudioEngine.Instance.ChannelPosition) > 0)
                 {
                     NAudioEngine.Instance.ChannelPosition = 0;
                 }
