@@ -183,12 +183,12 @@ namespace Mp3Cutter {
                                 //ignore enable it
                                 model.UniqueIgnoreKey = "Default.NoUpdatesFoundIgnoreKey";
                                 model.IgnoreButtonCommand = new DelegateCommand(
-                                    delegate (object @as) {
+                                    delegate (object parameter) {
                                         model.IgnoreThisBalloonInTheFuture();
                                     }
                                 );
                                 model.ButtonCommand = new DelegateCommand(
-                                    delegate (object by) {
+                                    delegate (object parameter) {
                                         C.N.CloseBalloon();
                                     }
                                 );

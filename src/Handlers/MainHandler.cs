@@ -230,7 +230,7 @@ namespace Mp3Cutter.Handlers
                 {
                     // The shared index must start at 0, because DoWork reads the file to fade from
                     // it.
-                    filesEnumerator = 0;
+                    transitionFileIndex = 0;
                     Bgw = new BackgroundWorker();
                     Bgw.WorkerSupportsCancellation = true;
                     Bgw.WorkerReportsProgress = true;
@@ -303,11 +303,11 @@ namespace Mp3Cutter.Handlers
             var files = e.Result as List<string>;
             // Example for 3 files: indices 0, 1 and 2 are faded by three workers, and after the
             // third the join runs on _filesWithTransition.
-            if (files != null && filesEnumerator == files.Count -1)
+            if (files != null && transitionFileIndex == files.Count -1)
             {
                 string outputPath = JoinMergedMp3Files(_filesWithTransition);
                 _filesWithTransition.Clear();
-                filesEnumerator = 0;
+                transitionFileIndex = 0;
                 // The busy flag is cleared before the joined file is handed on, because AdjustFile
                 // and AddMp3 check the view state themselves.
                 C.IsWorking = false;
@@ -334,11 +334,11 @@ namespace Mp3Cutter.Handlers
                     MainView1.OverlayGrid.Visibility = Visibility.Collapsed;
                 }
             }
-            else if(files != null && filesEnumerator <= files.Count - 1)
+            else if(files != null && transitionFileIndex <= files.Count - 1)
             {
                 // The index is advanced here, before the next worker starts, so DoWork picks up
                 // the following file.
-                filesEnumerator++;
+                transitionFileIndex++;
                 Bgw = new BackgroundWorker();
                 Bgw.WorkerSupportsCancellation = true;
                 Bgw.WorkerReportsProgress = true;
@@ -357,20 +357,20 @@ namespace Mp3Cutter.Handlers
             }
         }
 
-        private static int filesEnumerator = 0;
+        private static int transitionFileIndex = 0;
         /// <summary>
-        /// Fades one file per run, the one at filesEnumerator. The list itself is passed on as
+        /// Fades one file per run, the one at transitionFileIndex. The list itself is passed on as
         /// Result so the completion handler can count it.
         /// </summary>
         private static void transitWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             var filesList = e.Argument as List<string>;
 
-            if (filesList != null && filesEnumerator <= filesList.Count - 1)
+            if (filesList != null && transitionFileIndex <= filesList.Count - 1)
             {
                 
                 
-                var filePath = filesList[filesEnumerator];
+                var filePath = filesList[transitionFileIndex];
 
                 // The choice goes by path equality. A path equal to the first item gets only a
                 // fade-out, one equal to the last only a fade-in, and all others get both.
@@ -534,11 +534,11 @@ namespace Mp3Cutter.Handlers
 
                 Ffmpeg = new Process();
 
-                var exeDir1 = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                var exeDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
-                var exeDir = exeDir1 + "\\ffmpeg.exe";
+                var ffmpegPath = exeDir + "\\ffmpeg.exe";
 
-                var startInfo = new ProcessStartInfo(exeDir, arguments);
+                var startInfo = new ProcessStartInfo(ffmpegPath, arguments);
                 startInfo.RedirectStandardError = true;
                 startInfo.RedirectStandardOutput = true;
                 startInfo.RedirectStandardInput = true;
@@ -550,7 +550,7 @@ namespace Mp3Cutter.Handlers
                 Ffmpeg.StartInfo = startInfo;
 
 
-                if (File.Exists(exeDir))
+                if (File.Exists(ffmpegPath))
                 {
                     try
                     {
@@ -572,7 +572,7 @@ namespace Mp3Cutter.Handlers
                     }
                     catch (Exception e)
                     {
-                        G.log("Could not run ffmpeg process at: " + exeDir + " .Maybe process was removed." + e);
+                        G.log("Could not run ffmpeg process at: " + ffmpegPath + " .Maybe process was removed." + e);
                     }
                 }
 
@@ -622,11 +622,11 @@ namespace Mp3Cutter.Handlers
 
                 Ffmpeg = new Process();
 
-                var exeDir1 = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                var exeDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
-                var exeDir = exeDir1 + "\\ffmpeg.exe";
+                var ffmpegPath = exeDir + "\\ffmpeg.exe";
 
-                var startInfo = new ProcessStartInfo(exeDir, arguments);
+                var startInfo = new ProcessStartInfo(ffmpegPath, arguments);
                 startInfo.RedirectStandardError = true;
                 startInfo.RedirectStandardOutput = true;
                 startInfo.RedirectStandardInput = true;
@@ -638,7 +638,7 @@ namespace Mp3Cutter.Handlers
                 Ffmpeg.StartInfo = startInfo;
 
 
-                if (File.Exists(exeDir))
+                if (File.Exists(ffmpegPath))
                 {
                     try
                     {
@@ -658,7 +658,7 @@ namespace Mp3Cutter.Handlers
                     }
                     catch (Exception e)
                     {
-                        G.log("Could not run ffmpeg process at: " + exeDir + " .Maybe process was removed." + e);
+                        G.log("Could not run ffmpeg process at: " + ffmpegPath + " .Maybe process was removed." + e);
                     }
                 }
 
@@ -705,11 +705,11 @@ namespace Mp3Cutter.Handlers
 
                 Ffmpeg = new Process();
 
-                var exeDir1 = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                var exeDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
-                var exeDir = exeDir1 + "\\ffmpeg.exe";
+                var ffmpegPath = exeDir + "\\ffmpeg.exe";
 
-                var startInfo = new ProcessStartInfo(exeDir, arguments);
+                var startInfo = new ProcessStartInfo(ffmpegPath, arguments);
                 startInfo.RedirectStandardError = true;
                 startInfo.RedirectStandardOutput = true;
                 startInfo.RedirectStandardInput = true;
@@ -721,7 +721,7 @@ namespace Mp3Cutter.Handlers
                 Ffmpeg.StartInfo = startInfo;
 
 
-                if (File.Exists(exeDir))
+                if (File.Exists(ffmpegPath))
                 {
                     try
                     {
@@ -741,7 +741,7 @@ namespace Mp3Cutter.Handlers
                     }
                     catch (Exception e)
                     {
-                        G.log("Could not run ffmpeg process at: " + exeDir + " .Maybe process was removed." + e);
+                        G.log("Could not run ffmpeg process at: " + ffmpegPath + " .Maybe process was removed." + e);
                     }
                 }
 
@@ -798,11 +798,11 @@ namespace Mp3Cutter.Handlers
 
                 Ffmpeg = new Process();
 
-                var exeDir1 = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                var exeDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
-                var exeDir = exeDir1 + "\\ffmpeg.exe";
+                var ffmpegPath = exeDir + "\\ffmpeg.exe";
 
-                var startInfo = new ProcessStartInfo(exeDir, arguments);
+                var startInfo = new ProcessStartInfo(ffmpegPath, arguments);
                 startInfo.RedirectStandardError = true;
                 startInfo.RedirectStandardOutput = true;
                 startInfo.RedirectStandardInput = true;
@@ -814,7 +814,7 @@ namespace Mp3Cutter.Handlers
                 Ffmpeg.StartInfo = startInfo;
 
 
-                if (File.Exists(exeDir))
+                if (File.Exists(ffmpegPath))
                 {
                     try
                     {
@@ -834,7 +834,7 @@ namespace Mp3Cutter.Handlers
                     }
                     catch (Exception e)
                     {
-                        G.log("Could not run ffmpeg process at: " + exeDir + " .Maybe process was removed." + e);
+                        G.log("Could not run ffmpeg process at: " + ffmpegPath + " .Maybe process was removed." + e);
                     }
                 }
 
@@ -893,11 +893,11 @@ namespace Mp3Cutter.Handlers
 
                 Ffmpeg = new Process();
 
-                var exeDir1 = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                var exeDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
-                var exeDir = exeDir1 + "\\ffmpeg.exe";
+                var ffmpegPath = exeDir + "\\ffmpeg.exe";
 
-                var startInfo = new ProcessStartInfo(exeDir, arguments);
+                var startInfo = new ProcessStartInfo(ffmpegPath, arguments);
                 startInfo.RedirectStandardError = true;
                 startInfo.RedirectStandardOutput = true;
                 startInfo.RedirectStandardInput = true;
@@ -908,7 +908,7 @@ namespace Mp3Cutter.Handlers
                 Ffmpeg.EnableRaisingEvents = true;
                 Ffmpeg.StartInfo = startInfo;
 
-                if (File.Exists(exeDir))
+                if (File.Exists(ffmpegPath))
                 {
                     try
                     {
@@ -928,7 +928,7 @@ namespace Mp3Cutter.Handlers
                     }
                     catch (Exception e)
                     {
-                        G.log("Could not run ffmpeg process at: " + exeDir + " .Maybe process was removed." + e);
+                        G.log("Could not run ffmpeg process at: " + ffmpegPath + " .Maybe process was removed." + e);
                     }
                 }
 
@@ -1410,11 +1410,11 @@ namespace Mp3Cutter.Handlers
 
                 Ffmpeg = new Process();
 
-                var exeDir1 = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                var exeDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
-                var exeDir = exeDir1 + "\\ffmpeg.exe";
+                var ffmpegPath = exeDir + "\\ffmpeg.exe";
 
-                var startInfo = new ProcessStartInfo(exeDir, arguments);
+                var startInfo = new ProcessStartInfo(ffmpegPath, arguments);
                 startInfo.RedirectStandardError = true;
                 startInfo.RedirectStandardOutput = true;
                 startInfo.RedirectStandardInput = true;
@@ -1428,7 +1428,7 @@ namespace Mp3Cutter.Handlers
 
                 // Without the bundled ffmpeg.exe, no worker starts and the path is returned for a
                 // file that never gets written.
-                if (File.Exists(exeDir))
+                if (File.Exists(ffmpegPath))
                 {
                     try
                     {
@@ -1448,7 +1448,7 @@ namespace Mp3Cutter.Handlers
                     }
                     catch (Exception e)
                     {
-                        G.log("Could not run ffmpeg process at: " + exeDir + " .Maybe process was removed." + e);
+                        G.log("Could not run ffmpeg process at: " + ffmpegPath + " .Maybe process was removed." + e);
                     }
                 }
 
@@ -1597,7 +1597,7 @@ namespace Mp3Cutter.Handlers
                         // stderr is read to its end, in one piece, before the wait, so ffmpeg
                         // never blocks on a full pipe.
                         var strErr = Ffmpeg.StandardError;
-                        var out1 = strErr.ReadToEnd();
+                        var ffmpegOutput = strErr.ReadToEnd();
 
                         while (!Ffmpeg.HasExited)
                         {
@@ -1606,11 +1606,11 @@ namespace Mp3Cutter.Handlers
                         }
                         Ffmpeg.Close();
 
-                        if (out1.Contains("Duration:"))
+                        if (ffmpegOutput.Contains("Duration:"))
                         {
                             // Takes the 8 characters after "Duration: ". For example, "Duration:
                             // 00:03:25.41" gives "00:03:25", so fractions of a second are dropped.
-                            output = out1.Substring(out1.IndexOf("Duration: ", StringComparison.Ordinal) + "Duration: ".Length, "00:00:00".Length);
+                            output = ffmpegOutput.Substring(ffmpegOutput.IndexOf("Duration: ", StringComparison.Ordinal) + "Duration: ".Length, "00:00:00".Length);
                         }
                         else
                         {

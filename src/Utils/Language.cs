@@ -1065,10 +1065,10 @@ namespace Mp3Cutter.Utils
         {
             try
             {
-                string att = "ManualName_" + GetLanguageShortLettersLowercase();
+                string settingName = "ManualName_" + GetLanguageShortLettersLowercase();
                 // A setting that exists but holds null returns null, not string.Empty. HasManual
                 // treats both as no manual.
-                return (string)typeof(Settings).GetProperty(att).GetValue(C.S, null);
+                return (string)typeof(Settings).GetProperty(settingName).GetValue(C.S, null);
             }
             catch (Exception)
             {
@@ -1087,7 +1087,7 @@ namespace Mp3Cutter.Utils
             AbSettings.LanguageFactory.FillInstance(typeof(Language), this, "");
             allPropertyChanged();
             _instance = this;
-            G.CurrentLanguageChanged += (param0, param1) =>
+            G.CurrentLanguageChanged += (sender, e) =>
                                         {
                                             AbSettings.LanguageFactory.FillInstance(typeof(Language), this, "");
                                             allPropertyChanged();
@@ -1110,7 +1110,7 @@ namespace Mp3Cutter.Utils
                 if (_instance == null)
                 {
                     _instance = new Language();
-                    G.CurrentLanguageChanged += (param0, param1) =>
+                    G.CurrentLanguageChanged += (sender, e) =>
                                                 {
                                                     AbSettings.LanguageFactory.FillInstance(typeof (Language), _instance, "");
                                                     _instance.allPropertyChanged();

@@ -759,17 +759,17 @@ namespace Mp3Cutter.ViewModel
                     // Selected frames are removed from the full list, and only the remaining
                     // frames are written in their original order. The output therefore is the
                     // track with the selected range taken out.
-                    foreach (var fram in framesToBeRemoved)
+                    foreach (var removedFrame in framesToBeRemoved)
                     {
-                        if (allFrames.Contains(fram))
+                        if (allFrames.Contains(removedFrame))
                         {
-                            allFrames.Remove(fram);
+                            allFrames.Remove(removedFrame);
                         }
                     }
 
-                    foreach (var fram in allFrames)
+                    foreach (var keptFrame in allFrames)
                     {
-                        writer.Write(fram.RawData, 0, fram.RawData.Length);
+                        writer.Write(keptFrame.RawData, 0, keptFrame.RawData.Length);
                     }
                 }
             }
@@ -1085,13 +1085,13 @@ namespace Mp3Cutter.ViewModel
             // before the worker starts. The completion handler opens whatever path the most recent
             // fade stored.
             PathToOpen = outputPath;
-            var fadeStart1 = fadeStart.TotalSeconds;
+            var fadeStartSeconds = fadeStart.TotalSeconds;
             // The fade length is the selection width in seconds: 12.5 to 20 gives 7.5.
-            var fadeDuration = fadeEnd.TotalSeconds - fadeStart1;
+            var fadeDuration = fadeEnd.TotalSeconds - fadeStartSeconds;
 
             var fadeFlag = "out";
             
-            ExecuteFadeInOut(fadeStart1, fadeDuration, fadeFlag, sourcePath, outputPath);
+            ExecuteFadeInOut(fadeStartSeconds, fadeDuration, fadeFlag, sourcePath, outputPath);
         }
 
         private bool CanFadeOut(object o)
@@ -1121,11 +1121,11 @@ namespace Mp3Cutter.ViewModel
             var filenameWithoutPath = new FileInfo(sourcePath).Name;
             var outputPath = _programDirectory + "\\" + Path.ChangeExtension(filenameWithoutPath, RandomGen.Next(0, 100000) + DateTime.Now.Millisecond.ToString(CultureInfo.InvariantCulture) + ".fadeIn.mp3");
             PathToOpen = outputPath;
-            var fadeStart1 = fadeStart.TotalSeconds;
-            var fadeDuration = fadeEnd.TotalSeconds - fadeStart1;
+            var fadeStartSeconds = fadeStart.TotalSeconds;
+            var fadeDuration = fadeEnd.TotalSeconds - fadeStartSeconds;
             var fadeFlag = "in";
 
-            ExecuteFadeInOut(fadeStart1, fadeDuration, fadeFlag, sourcePath, outputPath);
+            ExecuteFadeInOut(fadeStartSeconds, fadeDuration, fadeFlag, sourcePath, outputPath);
         }
 
         private void worker_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -1253,10 +1253,10 @@ namespace Mp3Cutter.ViewModel
 
                 Ffmpeg = new Process();
 
-                var dllDirectoryPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                var dllPath = dllDirectoryPath + "\\ffmpeg.exe";
+                var exeDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                var ffmpegPath = exeDir + "\\ffmpeg.exe";
 
-                var startInfo = new ProcessStartInfo(dllPath, arg)
+                var startInfo = new ProcessStartInfo(ffmpegPath, arg)
                 {
                     RedirectStandardError = true,
                     RedirectStandardOutput = true,
@@ -1271,7 +1271,7 @@ namespace Mp3Cutter.ViewModel
 
                 // ffmpeg.exe is expected next to the executing assembly. If it is absent, no
                 // worker runs, IsWorking stays unchanged and nothing is shown to the user.
-                if (File.Exists(dllPath))
+                if (File.Exists(ffmpegPath))
                 {
                     try
                     {
@@ -1288,7 +1288,7 @@ namespace Mp3Cutter.ViewModel
                     }
                     catch (Exception exception)
                     {
-                        G.log("Could not run ffmpeg process at: " + dllPath + " .Maybe process was removed." + exception);
+                        G.log("Could not run ffmpeg process at: " + ffmpegPath + " .Maybe process was removed." + exception);
                     }
                 }
             }
@@ -1319,14 +1319,14 @@ namespace Mp3Cutter.ViewModel
                     Ffmpeg.StartInfo.RedirectStandardError = true;
 
                     Ffmpeg.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                    var dllDirectoryPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                    Ffmpeg.StartInfo.WorkingDirectory = dllDirectoryPath;
+                    var exeDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                    Ffmpeg.StartInfo.WorkingDirectory = exeDir;
                     Ffmpeg.StartInfo.FileName = "ffmpeg.exe";
                     Ffmpeg.StartInfo.Arguments = " -i \"" + filePath + "\"";
 
-                    var dllPath = dllDirectoryPath + "\\ffmpeg.exe";
+                    var ffmpegPath = exeDir + "\\ffmpeg.exe";
 
-                    if (File.Exists(dllPath))
+                    if (File.Exists(ffmpegPath))
                     {
                         Ffmpeg.Start();
                         Ffmpeg.PriorityClass = ProcessPriorityClass.BelowNormal;

@@ -129,8 +129,8 @@ namespace Mp3Cutter.Controls.Forms {
         }
 
         private void m_settingsLink_MouseDown(object sender, MouseButtonEventArgs e) {
-            SettingsWindow sv = new SettingsWindow();
-            sv.Show();
+            SettingsWindow settingsWindow = new SettingsWindow();
+            settingsWindow.Show();
         }
 
         private void OnMoveWindow(object sender, MouseButtonEventArgs e) {

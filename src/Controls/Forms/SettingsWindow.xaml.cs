@@ -241,8 +241,8 @@ namespace Mp3Cutter.Controls.Forms
         private void SetOutputFolder(object sender, RoutedEventArgs e)
         {
             // open folder dialog, to choose a folder where output should be saved
-            var openFileDialog = new FolderBrowserDialog();
-            var result = openFileDialog.ShowDialog();
+            var folderDialog = new FolderBrowserDialog();
+            var result = folderDialog.ShowDialog();
 
             // if ok has been clicked
             if (result == System.Windows.Forms.DialogResult.OK)
@@ -252,9 +252,9 @@ namespace Mp3Cutter.Controls.Forms
                 {
                     // Stored in the settings first; if this write throws, the in-memory folder and
                     // the text box stay unchanged.
-                    AbSettings.G.Sk.SetEntry("ProgramDefaultDirectory", openFileDialog.SelectedPath);
-                    Utils.C.ProgramDefaultDirectory = openFileDialog.SelectedPath;
-                    DefaultDirInput.Text = openFileDialog.SelectedPath;
+                    AbSettings.G.Sk.SetEntry("ProgramDefaultDirectory", folderDialog.SelectedPath);
+                    Utils.C.ProgramDefaultDirectory = folderDialog.SelectedPath;
+                    DefaultDirInput.Text = folderDialog.SelectedPath;
                     MessageBox.Show(Utils.Language.Instance.OutputFolderChanged, Utils.Language.Instance.OutputFolderChangedHint, MessageBoxButton.OK);
                 }
                 catch (Exception ex)
@@ -262,9 +262,9 @@ namespace Mp3Cutter.Controls.Forms
                     AbSettings.G.log("could not set manually output folder! " + ex);
 
                     // if output folder can't be set, close software and reopen as admin
-                    var errrArg = MessageBox.Show(Utils.Language.Instance.RebootApplication, "Error!");
+                    var answer = MessageBox.Show(Utils.Language.Instance.RebootApplication, "Error!");
 
-                    if (errrArg == MessageBoxResult.OK)
+                    if (answer == MessageBoxResult.OK)
                     {
                         Application.Current.Shutdown();
                     }
