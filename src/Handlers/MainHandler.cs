@@ -1682,7 +1682,7 @@ namespace Mp3Cutter.Handlers
 
         private static string adjustedFile;
 
-        #region IsMp3address/AlreadyExists
+        #region IsMp3Path/AlreadyExists
 
         /// <summary>
         /// Checks a single name or a list against AddedMusic. For a list, one match is enough. When

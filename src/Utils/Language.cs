@@ -1290,7 +1290,7 @@ namespace Mp3Cutter.Utils
                 }
 
                 // The output path is resolved against the current working directory, two levels
-                // up, not into the lang folder read at 1196. With working directory
+                // up, not into the lang folder read above. With working directory
                 // C:\app\bin\Debug it becomes C:\app\default.lang, so lang\default.lang itself is
                 // not rewritten here.
                 var langOutFile = "../../default.lang";
